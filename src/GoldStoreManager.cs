@@ -73,7 +73,6 @@ public class GoldStoreManager : MonoBehaviour {
     {
         this.goldStorePopup = CreateGoldStorePopup();
         this.goldStorePopup.OnBuyButtonClicked = OnBuyItem;
-        this.PopulateOffers();
     }
 
     public void OnBuyItem(string productId)

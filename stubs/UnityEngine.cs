@@ -49,6 +49,12 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { EngineLoop.pendingDestroy.Add(obj); }
 
 		public static void DontDestroyOnLoad(Object target) { }
+
+		/// <summary>The live behaviours of the type, in the order they were added.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return EngineLoop.behaviours.Where(mb => !mb.destroyed && mb.gameObject.activeInHierarchy).OfType<T>().ToArray();
+		}
 	}
 
 	public class GameObject : Object
@@ -95,6 +101,15 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
+
+		/// <summary>Calls the named method with the value on every behaviour of the object, as native plugins do.</summary>
+		public void SendMessage(string methodName, object value)
+		{
+			foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList())
+			{
+				mb.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(mb, new[] { value });
+			}
+		}
 
 		internal IEnumerable<T> GetComponentsInChildren<T>()
 		{
@@ -240,6 +255,14 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
+		/// <summary>Drops every object and coroutine, as quitting the player does.</summary>
+		public static void Clear()
+		{
+			behaviours.Clear();
+			coroutines.Clear();
+			pendingDestroy.Clear();
+		}
+
 		private static List<MonoBehaviour> Live()
 		{
 			return behaviours.Where(mb => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy).ToList();
@@ -249,6 +272,7 @@ namespace UnityEngine
 		{
 			GameObject go = obj as GameObject;
 			IEnumerable<Component> removed = go != null ? go.GetComponentsInChildren<Component>().ToList() : new[] { (Component)obj };
+			Transform root = go?.transform;
 			foreach (Component c in removed)
 			{
 				if (c.destroyed) continue;
@@ -258,7 +282,7 @@ namespace UnityEngine
 			}
 			if (go != null)
 			{
-				go.transform.parent = null;
+				root.parent = null;
 				foreach (GameObject child in removed.Select(c => c.gameObject).Distinct()) child.destroyed = true;
 			}
 		}
@@ -380,6 +404,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Clamp(float value, float min, float max) { return Math.Max(min, Math.Min(max, value)); }
+		public static float Abs(float value) { return Math.Abs(value); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
 		public static bool Approximately(float a, float b) { return Math.Abs(a - b) < 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b))); }
 	}
@@ -494,6 +519,7 @@ namespace UnityEngine.Events
 	{
 		private UnityAction<T0> listeners;
 		public void AddListener(UnityAction<T0> call) { listeners += call; }
+		public void RemoveListener(UnityAction<T0> call) { listeners -= call; }
 		public void Invoke(T0 arg0) { listeners?.Invoke(arg0); }
 	}
 

@@ -1,0 +1,6 @@
+/*
+ * The next-page button of the ads loader.
+ */
+public class Button : Button2D
+{
+}

@@ -1,0 +1,6 @@
+/*
+ * The plus button beside the hearts.
+ */
+public class HeartBar : Button2D
+{
+}
