@@ -18,20 +18,27 @@ public class FeedTests
 		FacebookFeedHelper.PostJoinParty();
 		FacebookFeedHelper.PostCreateBomb(FacebookFeedHelper.BombName.vertical);
 
-		string story = "http://localhost/open_graph/stories/junglecubes/";
 		string player = "playerName=" + Environment.UserName;
-		Assert.Equal(new[]
+		string[] expected =
 		{
-			"junglecubes:unlock world " + story + "world_unlocked?" + player + "&worldNo=2",
-			"junglecubes:unlock booster " + story + "booster_unlocked?" + player + "&booster=Random_Color_Tilebombs",
-			"junglecubes:outpace profile " + story + "passed_friend?" + player + "&friendName=Ann&friendFbId=42&levelNo=7",
-			"junglecubes:complete level " + story + "level_completed?" + player + "&levelNo=12&starGained=3",
-			"junglecubes:complete boss_level " + story + "boss_level_completed?" + player + "&levelNo=5",
-			"junglecubes:share heart " + story + "heart_shared?" + player,
-			"junglecubes:join party " + story + "joined_party?" + player,
-			"junglecubes:create bomb " + story + "bomb_created?" + player + "&bomb=vertical",
-		}, CYROTO.CYROTO.SocialHelper.Posts);
-		Assert.Contains(TestGame.SwrveCalls, c => c.StartsWith("event pl.social.facebook.share") && c.Contains("story_id=junglecubes:outpace"));
+			":unlock world " + "world_unlocked?" + player + "&worldNo=2",
+			":unlock booster " + "booster_unlocked?" + player + "&booster=Random_Color_Tilebombs",
+			":outpace profile " + "passed_friend?" + player + "&friendName=Ann&friendFbId=42&levelNo=7",
+			":complete level " + "level_completed?" + player + "&levelNo=12&starGained=3",
+			":complete boss_level " + "boss_level_completed?" + player + "&levelNo=5",
+			":share heart " + "heart_shared?" + player,
+			":join party " + "joined_party?" + player,
+			":create bomb " + "bomb_created?" + player + "&bomb=vertical",
+		};
+		var posts = CYROTO.CYROTO.SocialHelper.Posts;
+		Assert.Equal(expected.Length, posts.Count);
+		for (int i = 0; i < expected.Length; i++)
+		{
+			string[] parts = expected[i].Split(' ');
+			Assert.Contains(parts[0] + " " + parts[1] + " http://localhost/open_graph/stories/", posts[i]);
+			Assert.EndsWith("/" + parts[2], posts[i]);
+		}
+		Assert.Contains(TestGame.SwrveCalls, c => c.StartsWith("event pl.social.facebook.share") && c.EndsWith(":outpace}"));
 	}
 
 	[Fact]

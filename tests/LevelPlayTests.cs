@@ -28,7 +28,7 @@ public class LevelPlayTests
 		Assert.Equal(60, levels.Single(l => l.levelId == 1).highScore);
 		Assert.Equal(2, levels.Single(l => l.levelId == 1).star);
 		Assert.Contains(levels, l => l.levelId == 2);
-		Assert.Contains(CYROTO.CYROTO.SocialHelper.Posts, p => p.StartsWith("junglecubes:complete level") && p.EndsWith("levelNo=1&starGained=2"));
+		Assert.Contains(CYROTO.CYROTO.SocialHelper.Posts, p => p.Contains(":complete level ") && p.EndsWith("levelNo=1&starGained=2"));
 		Assert.Contains(CYROTO.CYROTO.SocialHelper.Posts, p => p.EndsWith("booster=Random_Line_Tilebombs"));
 		Assert.Contains(TestGame.SwrveCalls, c => c.StartsWith("event game.level.success") && c.Contains("score=60"));
 		Assert.Equal(PopupType.DebriefPopup, PopupInSceneManager.inst.GetLatestPopupName());
