@@ -77,6 +77,14 @@ switch (command)
 	case "ads":
 		int level = int.Parse(argument);
 		Console.WriteLine("level " + level + ": ads needed " + AdsLoaderManager.inst.IsAdsNeeded(level) + ", tip of the day " + AdsLoaderManager.inst.IsShowTipOfTheDay(level));
+		if (AdsLoaderManager.inst.IsShowTipOfTheDay(level))
+		{
+			Transform loader = Scene.LoadingScreen(level);
+			Console.WriteLine("page: " + Scene.AdsPageText(loader));
+			AdsLoaderManager.inst.InitNextPage(loader);
+			Scene.Tick(1);
+			Console.WriteLine("next page: " + Scene.AdsPageText(loader));
+		}
 		AdsLoaderManager.inst.Save();
 		Console.WriteLine("saved " + Path.Combine(Application.persistentDataPath, "AdsLoaderSetting.xml"));
 		break;

@@ -28,6 +28,10 @@ public static class Scene
 		Main main = mainObject.AddComponent<Main>();
 		main.PopupPrefabs = new[] { goldStorePopupPrefab() };
 		mainObject.SetActive(true);
+		AdsLoaderManager ads = UnityEngine.Object.FindObjectsOfType<AdsLoaderManager>()[0];
+		ads.LostCubes = adsPagePrefab("LostCubes", false);
+		ads.Offer = adsPagePrefab("Offer", true);
+		ads.Tip = new[] { adsPagePrefab("Tip 0", false), adsPagePrefab("Tip 1", false), adsPagePrefab("Tip 2", false) };
 		Tick(1);
 		return main;
 	}
@@ -55,6 +59,26 @@ public static class Scene
 		elements.AddComponent<Animation>();
 		sceneObject.SetActive(true);
 		return game;
+	}
+
+	/// <summary>Builds the loading screen between levels and shows the level's reward page in it.</summary>
+	public static Transform LoadingScreen(int levelId)
+	{
+		Transform loader = new GameObject("AdsLoader").transform;
+		child(loader, "ContentGrp", Vector3.zero);
+		Button nextButton = child(loader, "NextButton", new Vector3(0, -300, 0)).gameObject.AddComponent<Button>();
+		AdsLoaderManager.inst.InitializeAds(levelId, loader, nextButton);
+		return loader;
+	}
+
+	/// <summary>The texts of the reward page shown in the loading screen.</summary>
+	public static string AdsPageText(Transform loader)
+	{
+		Transform page = loader.FindChild("ContentGrp").FindChild("Ads");
+		string text = page.FindChild("TopPlank").FindChild("Text").GetComponent<tk2dTextMesh>().text + " / " + page.FindChild("Text").GetComponent<tk2dTextMesh>().text
+			+ " / " + page.FindChild("Text2").GetComponent<tk2dTextMesh>().text;
+		Transform download = page.FindChild("ButtonDownload");
+		return download == null ? text : text + " / " + download.FindChild("Anim").FindChild("Text").GetComponent<tk2dTextMesh>().text;
 	}
 
 	/// <summary>Opens the level and waits until the board takes moves, tapping away a tutorial.</summary>
@@ -139,6 +163,25 @@ public static class Scene
 		setField(store, "closeButton", child(popup, "CloseButton", new Vector3(220, 280, 0)).gameObject.AddComponent<Button2D>());
 		setField(store, "goldAmount", child(popup, "GoldAmount", new Vector3(0, 280, 0)).gameObject.AddComponent<TextMesh>());
 		return popup;
+	}
+
+	/// <summary>A reward page with the children that AdsLoaderManager fills, each text naming the page.</summary>
+	private static Transform adsPagePrefab(string name, bool download)
+	{
+		Transform page = prefab(name);
+		textMesh(child(page, "TopPlank", new Vector3(0, 250, 0)), "Text", name + " header");
+		textMesh(page, "Text", name + " title");
+		textMesh(page, "Text2", name + " body");
+		if (download)
+		{
+			textMesh(child(child(page, "ButtonDownload", new Vector3(0, -200, 0)), "Anim", Vector3.zero), "Text", name + " button");
+		}
+		return page;
+	}
+
+	private static void textMesh(Transform parent, string name, string text)
+	{
+		child(parent, name, Vector3.zero).gameObject.AddComponent<tk2dTextMesh>().text = text;
 	}
 
 	/// <summary>Sets an inspector field, as the editor does for serialized private fields.</summary>
