@@ -23,8 +23,8 @@ public class AdsLoaderManager : MonoBehaviour
 	public Transform Offer;
 
 	/// <summary>
-	/// Page index into the current multi-page set; set by InitializeAds and advanced by
-	/// InitNextPage.
+	/// Page index of the shown page, used to find its text; set by InitializeAds from the entry's
+	/// pageNo and advanced by InitNextPage for a multi-page set.
 	/// </summary>
 	private int currentPage;
 	private Transform defaultAds;
@@ -95,6 +95,7 @@ public class AdsLoaderManager : MonoBehaviour
 				}
 				else
 				{
+					currentPage = adsSetting.pageNo;
 					content = GetType().GetField(adsSetting.adsLoaderName).GetValue(this) as Transform;
 				}
 			}

@@ -38,11 +38,14 @@ public class FacebookFeedHelper
         }
     }
 
+    /// <summary>
+    /// Escaped, as friendName is, so the name stays one value in the story URL's query string.
+    /// </summary>
     private static string playerName
     {
         get
         {
-            return CYROTO.CYROTO.SocialName;
+            return System.Uri.EscapeDataString(CYROTO.CYROTO.SocialName);
         }
     }
 
@@ -120,7 +123,7 @@ public class FacebookFeedHelper
     private static Dictionary<string, string> getPassPlayerParam(string friendName, string friendId, int levelNo) {
         return new Dictionary<string, string>()
         {
-            {"profile", baseUrl + "passed_friend?playerName="+playerName+"&friendName="+friendName+"&friendFbId="+friendId+"&levelNo="+levelNo}
+            {"profile", baseUrl + "passed_friend?playerName="+playerName+"&friendName="+System.Uri.EscapeDataString(friendName)+"&friendFbId="+friendId+"&levelNo="+levelNo}
         };
     }
 

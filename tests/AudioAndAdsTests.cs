@@ -64,13 +64,16 @@ public class AudioAndAdsTests
 	[Fact]
 	public void AMultiPageTipShowsItsPageWithTheLocalizedHeaderThenTheNextPage()
 	{
-		TestGame.Start(() => FileManager.SaveUserFile("AdsLoaderSetting.xml", "<AdsLoaderSetting><adsLoaderList><AdsLoader level=\"5\" adsLoaderName=\"Tip\" pageNo=\"1\" multiPage=\"true\" /></adsLoaderList>"
-			+ "<adsSettings><AdsSetting adsLoaderName=\"Tip\" pageNo=\"1\" headerTag=\"Download\" /></adsSettings></AdsLoaderSetting>", false, string.Empty, null, false));
+		TestGame.Start(() => FileManager.SaveUserFile("AdsLoaderSetting.xml", "<AdsLoaderSetting><adsLoaderList><AdsLoader level=\"5\" adsLoaderName=\"Tip\" pageNo=\"1\" multiPage=\"true\" /><AdsLoader level=\"6\" adsLoaderName=\"Offer\" /></adsLoaderList>"
+			+ "<adsSettings><AdsSetting adsLoaderName=\"Tip\" pageNo=\"1\" headerTag=\"Download\" /><AdsSetting adsLoaderName=\"Offer\" headerTag=\"Download\" /></adsSettings></AdsLoaderSetting>", false, string.Empty, null, false));
 		Transform loader = Scene.LoadingScreen(5);
 		Assert.Equal("DOWNLOAD / Tip 1 title / Tip 1 body", Scene.AdsPageText(loader));
 
 		AdsLoaderManager.inst.InitNextPage(loader);
 		Scene.Tick(1);
 		Assert.Equal("Tip 2 header / Tip 2 title / Tip 2 body", Scene.AdsPageText(loader));
+
+		// A single-page entry after the pages moved on still gets its own text.
+		Assert.Equal("DOWNLOAD / Offer title / Offer body / DOWNLOAD", Scene.AdsPageText(Scene.LoadingScreen(6)));
 	}
 }

@@ -18,7 +18,7 @@ public class FeedTests
 		FacebookFeedHelper.PostJoinParty();
 		FacebookFeedHelper.PostCreateBomb(FacebookFeedHelper.BombName.vertical);
 
-		string player = "playerName=" + Environment.UserName;
+		string player = "playerName=" + Uri.EscapeDataString(Environment.UserName);
 		string[] expected =
 		{
 			":unlock world " + "world_unlocked?" + player + "&worldNo=2",
