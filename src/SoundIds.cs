@@ -19,7 +19,7 @@ public enum GAMEPLAY_SOUNDS
 	CubeCombineVar02 = 3002,
 	CubeCombineVar03 = 3003,
 	CubeCombineVar04 = 3004,
-	/// <summary>Played by GameSceneManager by its number once the board has flown in.</summary>
+	/// <summary>Played by GameSceneManager once the board has flown in.</summary>
 	BoardLanded = 3032,
 }
 

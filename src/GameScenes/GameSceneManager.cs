@@ -289,8 +289,8 @@ namespace GameScenes
 		}
 
 		/// <summary>
-		/// Keeps a reference to the intro flyer popup for 2.5 seconds, then drops it and plays a
-		/// sound by its numeric id.
+		/// Keeps a reference to the intro flyer popup for 2.5 seconds, then drops it and plays the
+		/// board-landed sound.
 		/// </summary>
 		IEnumerator FlyBoard()
 		{
@@ -302,7 +302,7 @@ namespace GameScenes
 
 			flyingPopup = null;
 
-			AudioManager.inst.PlaySound(3032);
+			AudioManager.inst.PlaySound((int)GAMEPLAY_SOUNDS.BoardLanded);
 		}
 		
 		/// <summary>
