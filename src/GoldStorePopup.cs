@@ -90,7 +90,7 @@ public class GoldStorePopup : SnapCenterPopup {
             string promotionColorKey, string promotionTextColorHex, string promotionTextString,
 			string buttonColorKey, string price, string oldPrice, string discountTagString,
 			bool doLeadingButton, bool doEmphasize) {
-		Transform slotObj = Object.Instantiate(this.slotPrefab) as Transform;
+		Transform slotObj = Object.Instantiate(this.slotPrefab);
 		slotObj.SetParent(contentGrp, false);
 		// Slots stack downward 130 units apart, starting from y = -50 at x = 250. childCount
 		// already includes the new slot, so the first gets -50 and the third -310. Every child of
@@ -129,7 +129,7 @@ public class GoldStorePopup : SnapCenterPopup {
 		        case "GoldAmount":
 		            // A missing or non-numeric value leaves goldAmount at 0, because TryParse
 		            // writes 0 on failure.
-		            bool intParse = int.TryParse(visualSetting.Value, out goldAmount);
+		            int.TryParse(visualSetting.Value, out goldAmount);
 		            break;
                case "MainImgKey":
                    mainImgKey = visualSetting.Value;

@@ -184,7 +184,7 @@ namespace GameScenes
 		private void CreateBackground (string name)
 		{
 			Transform bgPrefab = BackgroundPrefabs.First (m => m.name == name);
-			bg = (Transform)Instantiate (bgPrefab);
+			bg = Instantiate (bgPrefab);
 			Vector3 pos = new Vector3 (Screen.width/2/Main.APP_SCALE, Screen.height/2/Main.APP_SCALE, 900f);  // Z = 900 fro back ground
 			bg.transform.parent = this.transform;
 			bg.transform.localPosition = pos;
@@ -364,7 +364,7 @@ namespace GameScenes
 		/// </summary>
 		protected void Awake ()
 		{
-			CurrentLevelData = LevelDataManager.GetSelectedLevelData () as JNCLevelData;
+			CurrentLevelData = LevelDataManager.GetSelectedLevelData ();
 			userDataController = UserProgressHandler.GetInstance().Controller;
 			
 			Input.multiTouchEnabled = false;
@@ -848,7 +848,7 @@ namespace GameScenes
 			if(CurrentLevelData.constraint == JNCLevelData.CONSTRAINT.TimeAttack){
 				yield return new WaitForSeconds(0.5f);
 			}
-			var failConfirmPopup = (PopupInSceneManager.inst.SpawnPopup(PopupType.FailConfirmPopup,gameType) as FailConfirmPopup);
+			PopupInSceneManager.inst.SpawnPopup(PopupType.FailConfirmPopup,gameType);
 		}
 
 
@@ -937,7 +937,7 @@ namespace GameScenes
 					continue;
 					
 				// The target type's name must match a CubeType member, or Enum.Parse throws.
-				CubeType objectiveType = (CubeType)(int)Enum.Parse(typeof(CubeType), CurrentLevelData.targetType[i].ToString());
+				CubeType objectiveType = (CubeType)Enum.Parse(typeof(CubeType), CurrentLevelData.targetType[i].ToString());
 				GoalObjectiveData goalObjectiveData = new GoalObjectiveData();
 				goalObjectiveData.ObjectiveType = GoalRemindingUtil.GetRelateCubeTypeForGoalReminding(objectiveType);
 				goalObjectiveData.CurrentNumber = GameTarget[i];
@@ -955,8 +955,8 @@ namespace GameScenes
 				jellyData.ObjectiveType.Add(CubeType.TargetTile1);
 				jellyData.ObjectiveType.Add(CubeType.TargetTile2);
 				// Cleared count is the maximum minus the jelly still left.
-				jellyData.CurrentNumber = (int)JellyMaxCount - JellyCount;
-				jellyData.TargetNumber = (int)JellyMaxCount;
+				jellyData.CurrentNumber = JellyMaxCount - JellyCount;
+				jellyData.TargetNumber = JellyMaxCount;
 				jellyData.RemainTarget = boardManager.GetCurrentBoardData().GetTotalMudAndTarInBoard();
 				targetGoalObjectiveDataList.Add(jellyData);
 				if(jellyData.RemainTarget >= 10)

@@ -55,13 +55,11 @@ namespace NorneRel.Analytics.Events.Api
         {
 			if(purchaseEventData.storeType == PurchaseEventData.StoreType.APPLE)
 			{
-				// The (long) cast truncates toward zero if rewardAmount holds a fraction, so 2.9
-				// becomes 2.
 				swrveWrapper.IapApplePurchase(
 				    purchaseEventData.productId, 
 			        purchaseEventData.localCurrencyPrice, 
 			        purchaseEventData.localCurrencyType,
-			        new IapRewards(purchaseEventData.rewardType, (long)purchaseEventData.rewardAmount),
+			        new IapRewards(purchaseEventData.rewardType, purchaseEventData.rewardAmount),
 			        Base64EncodedReceipt.FromString(purchaseEventData.extraData["receiptBase64"].ToString()),
 			        purchaseEventData.extraData["transactionId"].ToString());
 			}
@@ -71,7 +69,7 @@ namespace NorneRel.Analytics.Events.Api
 				    purchaseEventData.productId, 
 			        purchaseEventData.localCurrencyPrice, 
 			        purchaseEventData.localCurrencyType,
-			        new IapRewards(purchaseEventData.rewardType, (long)purchaseEventData.rewardAmount),
+			        new IapRewards(purchaseEventData.rewardType, purchaseEventData.rewardAmount),
 				    purchaseEventData.extraData["token"].ToString(),
 				    purchaseEventData.extraData["signature"].ToString());
 			}
@@ -80,7 +78,7 @@ namespace NorneRel.Analytics.Events.Api
 				    purchaseEventData.productId, 
 			        purchaseEventData.localCurrencyPrice, 
 			        purchaseEventData.localCurrencyType,
-			        new IapRewards(purchaseEventData.rewardType, (long)purchaseEventData.rewardAmount));
+			        new IapRewards(purchaseEventData.rewardType, purchaseEventData.rewardAmount));
 			}
         }
     }
