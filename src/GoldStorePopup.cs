@@ -28,7 +28,6 @@ public class GoldStorePopup : SnapCenterPopup {
     /// </summary>
     private  List<GoldStoreSlot> itemSlots = new List<GoldStoreSlot>();
     public UnityEngine.Events.UnityAction<string> OnBuyButtonClicked;
-	private static  Dictionary<string, int> ahm;
 
     public override void Start()
 	{

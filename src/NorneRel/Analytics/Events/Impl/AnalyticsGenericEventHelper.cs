@@ -14,12 +14,6 @@ using System.Collections.Generic;
 
 namespace NorneRel.Analytics.Events.Impl
 {
-    #region
-
-    using NorneRel.Analytics.Events.Api;
-
-    #endregion
-
     /// <summary>
     ///     Defines Analytics Plugin events in generic context
     ///     By using this class, you can just load/send events without apt plugins.
